@@ -1,0 +1,4 @@
+/// <summary>
+/// Passes no data, so subscribers must read the selected car themselves.
+/// </summary>
+public delegate void CarSelectionHandler(); 
