@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public delegate void PeerListHandler ();
 
 public class UILocalMultiPlayer : MonoBehaviour
 {

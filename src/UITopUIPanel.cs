@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public delegate void BankBalanceHandler();
-public delegate void RespectUpdateHandler();
 
 /// <summary>
 /// Top bar: shows the cash and respect labels, is shown or hidden as the UI state changes, and
