@@ -51,20 +51,10 @@ namespace SimpleJSON
 			}
 		}
 
-		/// <summary>true for JSON true or the string "true" (older files wrote values as strings).</summary>
+		/// <summary>true for JSON true; a missing node or any other value reads false.</summary>
 		public bool AsBool
 		{
-			get
-			{
-				if (m_Node == null)
-					return false;
-				switch (m_Node.GetValueKind())
-				{
-					case JsonValueKind.True: return true;
-					case JsonValueKind.String: return bool.TryParse(m_Node.GetValue<string>(), out bool b) && b;
-					default: return false;
-				}
-			}
+			get { return m_Node != null && m_Node.GetValueKind() == JsonValueKind.True; }
 			set { Assign(JsonValue.Create(value)); }
 		}
 
