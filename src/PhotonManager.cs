@@ -829,7 +829,7 @@ public class PhotonManager : Photon.MonoBehaviour
     {
         if (_UIGameSceneHUD)
         {
-            _UIGameSceneHUD.PauseMyGame();
+            _UIGameSceneHUD.ResumeMyGame();
         }
     }
 

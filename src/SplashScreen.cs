@@ -27,6 +27,11 @@ public class SplashScreen : MonoBehaviour {
 		downloadFailedDialog.SetActive(false);
 	}
 
+	//Start loading the garage scene
+	void Start () {
+		StartCoroutine("LoadGarageScene");
+	}
+
 	//Coroutine to load garage scene
 	public IEnumerator LoadGarageScene()
 	{

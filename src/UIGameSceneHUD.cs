@@ -277,6 +277,9 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 				noBtnCarController.TCS = false;
 				noBtnCarController.ESP = false;
 				
+			}else
+			{
+				axisCarController = playerData.GetComponent<AxisCarController>();
 			}
 		}else
 		{
@@ -289,6 +292,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 			// UpdateUI dereferences both managers, so it repeats every 0.1 s only after both were
 			// found.
 			this.InvokeRepeating("UpdateUI", 0.1f, 0.1f); 
+			this.InvokeRepeating("GameCountDown", 0.1f, 0.1f);
 
 			if (this.raceManager.RaceType == RaceTypeEnum.P2P)
 			{
@@ -695,15 +699,15 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 				{
 					if(touch.phase == TouchPhase.Stationary)
 					{
-						// The side is taken from the first touch, not the stationary one. Left
+						// The side is taken from the stationary touch. Left
 						// half gives handbrake, right half brake, and a touch exactly in the
 						// middle sets neither.
-						if (Input.touches[0].position.x < (Screen.width / 2))
+						if (touch.position.x < (Screen.width / 2))
 						{
 							applyHandBrake = true;
 						}	
 							
-						if (Input.touches[0].position.x > (Screen.width / 2))
+						if (touch.position.x > (Screen.width / 2))
 						{
 							applyBrake = true;
 						}	

@@ -126,6 +126,7 @@ public class UILocalMultiPlayer : MonoBehaviour
 						//other opponent connected to me
 						return;
 				}
+				BluetoothManager.Instance.ConnectToPeer (go.name);
 		}
 
 		public void InvokeConnectionFailure ()
