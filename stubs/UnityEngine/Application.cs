@@ -47,6 +47,16 @@ namespace UnityEngine
 			}
 		}
 
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		/// <summary>Raised by each Debug log; an exception thrown by a script comes as LogType.Exception.</summary>
+		public static event LogCallback logMessageReceived;
+
+		internal static void Logged(object message, LogType type)
+		{
+			logMessageReceived?.Invoke(message + "", (message as Exception)?.StackTrace ?? "", type);
+		}
+
 		public static void Quit() { quitRequested = true; }
 
 		/// <summary>The load happens at the end of the frame: see LoadPending.</summary>

@@ -111,7 +111,7 @@ namespace UnityEngine
 				}
 				catch (Exception e)
 				{
-					Debug.LogError(e);
+					Debug.LogException(e);
 					c.m_Done = true;
 					return;
 				}

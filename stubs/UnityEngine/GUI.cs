@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): GUI (immediate-mode buttons clicked by the
-// host), GUIStyle, GUIText and Debug (to the console).
+// host), GUIStyle, GUIText and Debug (to the console and
+// Application.logMessageReceived).
 using System;
 using System.Collections.Generic;
 
@@ -31,10 +32,14 @@ namespace UnityEngine
 		public string text { get; set; }
 	}
 
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+
+	/// <summary>Writes to the console and raises Application.logMessageReceived.</summary>
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+		public static void Log(object message) { Console.WriteLine(message); Application.Logged(message, LogType.Log); }
+		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); Application.Logged(message, LogType.Warning); }
+		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); Application.Logged(message, LogType.Error); }
+		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); Application.Logged(exception, LogType.Exception); }
 	}
 }

@@ -265,7 +265,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Debug.LogError(e.InnerException);
+				Debug.LogException(e.InnerException);
 				return null;
 			}
 		}
