@@ -1,7 +1,6 @@
 // The start: plays the engine's part for one short session. It builds what the splash, garage and
-// race scenes hold (Scenes/*.prefab, in the engine stand-in's prefab format, with the real scripts
-// from src/), runs frames, sends the messages a player's taps send and prints what the screens show.
-// It exits 1 when a script throws.
+// race scenes hold (Scenes.cs), runs frames, sends the messages a player's taps send and prints
+// what the screens show. It exits 1 when a script throws.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,25 +13,19 @@ static class Program
 	static int Main()
 	{
 		Application.logMessageReceived += (condition, stackTrace, type) => { if (type == LogType.Exception) s_Exceptions++; };
-		SceneManager.sceneLoaded += (scene, mode) =>
-		{
-			Console.WriteLine("scene loaded: " + scene.name);
-			if (scene.name == "Garage")
-				BuildGarage();
-			else if (scene.name == "LoadingScene" && GlobalManager.instance.m_eGameState == EGameState.Garage)
-				BuildRace();
-		};
+		SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
+		SceneManager.sceneLoaded += Scenes.Build;
 
-		Load("Managers");
-		Load("Splash");
-		Console.WriteLine("splash: dialogs hidden " + !(Find("Splash/Confirm").activeSelf || Find("Splash/Failed").activeSelf) + ", loader hidden " + !Find("Splash/Loader").activeSelf);
+		Scenes.Load("Managers");
+		Scenes.Load("Splash");
+		Console.WriteLine("splash: dialogs hidden " + !(Scenes.Find("Splash/Confirm").activeSelf || Scenes.Find("Splash/Failed").activeSelf) + ", loader hidden " + !Scenes.Find("Splash/Loader").activeSelf);
 		Play(0.5f);
 		Console.WriteLine("garage: " + Screens());
 
 		Tap("Garage/MainMenu", "LoadSinglePLayer");
 		Tap("Garage/Chapters/1", "OnClick");
 		Console.WriteLine("single player, chapter 1: " + Screens() + ", chapter " + PreferenceManager.selectedChapter);
-		Transform wrap = Find("Garage/Levels/Panel/Wrap").transform;
+		Transform wrap = Scenes.Find("Garage/Levels/Panel/Wrap").transform;
 		Level race1 = wrap.GetChild(0).GetComponent<Level>();
 		Console.WriteLine(wrap.childCount + " race panels; race " + race1.levelNumber.text + ": " + race1.raceType.spriteName + ", respect " + race1.respectLabel.text + ", cash " + race1.cashLabel.text + ", locked " + race1.isLevelLocked);
 		Tap(race1.gameObject, "OnClick");
@@ -43,41 +36,16 @@ static class Program
 		for (int second = 1; second <= 12; second++)
 		{
 			Play(1f);
-			Console.WriteLine("race " + second + " s: countdown " + Shown("Three", "Two", "One", "Go") + " (count " + Find("Race/_RaceManager").GetComponent<Race_Manager>().CurrentCount.ToString("0")
+			Console.WriteLine("race " + second + " s: countdown " + Shown("Three", "Two", "One", "Go") + " (count " + Scenes.Find("Race/_RaceManager").GetComponent<Race_Manager>().CurrentCount.ToString("0")
 				+ "), speed " + Text("Speed") + " " + Text("Unit") + ", time " + Text("Time") + ", lap " + Text("Laps") + ", standing " + Text("Standing") + Text("Total"));
 		}
 		Key(KeyCode.Escape);
-		Console.WriteLine("back key: " + GameManager.instance.m_eInGameState + ", pause screen " + Find("Race/HUD/Pause").activeSelf + ", time scale " + Time.timeScale);
+		Console.WriteLine("back key: " + GameManager.instance.m_eInGameState + ", pause screen " + Scenes.Find("Race/HUD/Pause").activeSelf + ", time scale " + Time.timeScale);
 		Key(KeyCode.Escape);
-		Console.WriteLine("back key: " + GameManager.instance.m_eInGameState + ", pause screen " + Find("Race/HUD/Pause").activeSelf + ", time scale " + Time.timeScale);
+		Console.WriteLine("back key: " + GameManager.instance.m_eInGameState + ", pause screen " + Scenes.Find("Race/HUD/Pause").activeSelf + ", time scale " + Time.timeScale);
 		Tap("Race/HUD", "QuitGame");
 		Console.WriteLine("quit: " + Application.loadedLevelName);
 		return 0;
-	}
-
-	static GameObject Load(string scene)
-	{
-		GameObject root = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Scenes/" + scene));
-		root.name = scene;
-		return root;
-	}
-
-	static void BuildGarage()
-	{
-		GameObject garage = Load("Garage");
-		GameObject dialog = NGUITools.AddChild(garage, (GameObject)Resources.Load("UIPrefabs/Dialog"));
-		dialog.SetActive(false);
-		UIManager.instance.dialogManger = dialog.GetComponent<DialogManager>();
-	}
-
-	// The kits' plain classes hold the AI car's wheels and its speed, which the prefab format does not.
-	static void BuildRace()
-	{
-		Load("Race");
-		Axles axles = Find("Race/AICar").GetComponent<Axles>();
-		axles.frontAxle.leftWheel = Find("Race/AICar/WheelL").transform;
-		axles.frontAxle.rightWheel = Find("Race/AICar/WheelR").transform;
-		Find("Race/AICar").GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
 	}
 
 	/// <summary>Runs frames; a script that threw ends the program with exit code 1.</summary>
@@ -91,7 +59,7 @@ static class Program
 		}
 	}
 
-	static void Tap(string path, string message) { Tap(Find(path), message); }
+	static void Tap(string path, string message) { Tap(Scenes.Find(path), message); }
 
 	static void Tap(GameObject target, string message)
 	{
@@ -107,22 +75,14 @@ static class Program
 		Play(0.1f);
 	}
 
-	/// <summary>The object at path below a root, active or not.</summary>
-	static GameObject Find(string path)
-	{
-		int slash = path.IndexOf('/');
-		GameObject root = GameObject.Find(slash < 0 ? path : path.Substring(0, slash));
-		return slash < 0 ? root : root.transform.Find(path.Substring(slash + 1)).gameObject;
-	}
+	static string Text(string hudLabel) { return Scenes.Find("Race/HUD/" + hudLabel).GetComponent<UILabel>().text; }
 
-	static string Text(string hudLabel) { return Find("Race/HUD/" + hudLabel).GetComponent<UILabel>().text; }
-
-	static string Screens() { return "screen " + UIManager.instance.uiState + ", cash " + Find("Garage/TopBar/Cash").GetComponent<UILabel>().text + ", respect " + Find("Garage/TopBar/Respect").GetComponent<UILabel>().text; }
+	static string Screens() { return "screen " + UIManager.instance.uiState + ", cash " + Scenes.Find("Garage/TopBar/Cash").GetComponent<UILabel>().text + ", respect " + Scenes.Find("Garage/TopBar/Respect").GetComponent<UILabel>().text; }
 
 	static string Shown(params string[] images)
 	{
 		foreach (string image in images)
-			if (Find("Race/HUD/" + image).activeSelf)
+			if (Scenes.Find("Race/HUD/" + image).activeSelf)
 				return image;
 		return "hidden";
 	}
