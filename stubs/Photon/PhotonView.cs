@@ -34,7 +34,7 @@ public class PhotonView : MonoBehaviour
 	public bool isMine { get { return true; } }
 
 	/// <summary>
-	/// Calls the [PunRPC] methods of that name on this object's scripts: All and AllBuffered at once,
+	/// Calls the [PunRPC] methods of that name on this object's scripts, active or not: All and AllBuffered at once,
 	/// AllViaServer when the server sends it back (a later frame), MasterClient at once when this
 	/// player is master, Others not here. Only inside a room.
 	/// </summary>
@@ -56,7 +56,7 @@ public class PhotonView : MonoBehaviour
 	{
 		if (!this)
 			return;
-		foreach (MonoBehaviour script in GetComponentsInChildren<MonoBehaviour> ())
+		foreach (MonoBehaviour script in GetComponentsInChildren<MonoBehaviour> (true))
 			if (script.gameObject == gameObject && IsRpc (script.GetType (), methodName))
 				MessageCall.Call (script, methodName, parameters);
 	}

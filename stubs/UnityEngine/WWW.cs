@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not Unity's code): WWW downloading over HTTP in the background
+// Stand-in for the Unity engine (not Unity's code): WWW downloading over HTTP (or from a file:// address) in the background
 // (System.Net.Http), LoadFromCacheOrDownload's cache, Caching, AssetBundle and AssetBundleRequest.
 using System;
 using System.Collections.Generic;
@@ -51,7 +51,12 @@ namespace UnityEngine
 			{
 				string address = url, host = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
 				if (!string.IsNullOrEmpty(host)) address = host.TrimEnd('/') + new Uri(url).PathAndQuery;
-				using (HttpResponseMessage response = await s_Client.GetAsync(address, HttpCompletionOption.ResponseHeadersRead))
+				if (new Uri(address).IsFile)
+				{
+					m_Bytes = await File.ReadAllBytesAsync(new Uri(address).LocalPath);
+					m_Progress = 1f;
+				}
+				else using (HttpResponseMessage response = await s_Client.GetAsync(address, HttpCompletionOption.ResponseHeadersRead))
 				{
 					if (!response.IsSuccessStatusCode) throw new HttpRequestException((int)response.StatusCode + " " + response.ReasonPhrase);
 					long length = response.Content.Headers.ContentLength ?? 0;
