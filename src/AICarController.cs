@@ -128,7 +128,6 @@ public class AICarController : CarController
         m_tRightWheelTransform = GetComponent<Axles>().frontAxle.rightWheel.transform;
         m_tLeftWheelTransform = GetComponent<Axles>().frontAxle.leftWheel.transform;
 
-        SpawnCarsAtStart(m_StartNode.transform);
         // The container must be assigned. Track order is the child order returned by
         // GetComponentsInChildren, and the other methods index m_WayPoints.
         if (m_goWayPointContainer != null)
@@ -137,6 +136,7 @@ public class AICarController : CarController
         }
         m_iMaxWayPoints = m_WayPoints.Length;
         m_iAICarIndex = GetAICarIndex();
+        SpawnCarsAtStart(m_StartNode.transform);
     }
 
 
