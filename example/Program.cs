@@ -39,10 +39,11 @@ static class Program
 			Console.WriteLine("race " + second + " s: countdown " + Shown("Three", "Two", "One", "Go") + " (count " + Scenes.Find("Race/_RaceManager").GetComponent<Race_Manager>().CurrentCount.ToString("0")
 				+ "), speed " + Text("Speed") + " " + Text("Unit") + ", time " + Text("Time") + ", lap " + Text("Laps") + ", standing " + Text("Standing") + Text("Total"));
 		}
-		Key(KeyCode.Escape);
-		Console.WriteLine("back key: " + GameManager.instance.m_eInGameState + ", pause screen " + Scenes.Find("Race/HUD/Pause").activeSelf + ", time scale " + Time.timeScale);
-		Key(KeyCode.Escape);
-		Console.WriteLine("back key: " + GameManager.instance.m_eInGameState + ", pause screen " + Scenes.Find("Race/HUD/Pause").activeSelf + ", time scale " + Time.timeScale);
+		for (int press = 0; press < 2; press++)	// pause, then resume
+		{
+			Key(KeyCode.Escape);
+			Console.WriteLine("back key: " + GameManager.instance.m_eInGameState + ", pause screen " + Scenes.Find("Race/HUD/Pause").activeSelf + ", time scale " + Time.timeScale);
+		}
 		Tap("Race/HUD", "QuitGame");
 		Console.WriteLine("quit: " + Application.loadedLevelName);
 		return 0;

@@ -51,9 +51,10 @@ namespace UnityEngine
 			{
 				string address = url, host = Environment.GetEnvironmentVariable("UNITY_WWW_HOST");
 				if (!string.IsNullOrEmpty(host)) address = host.TrimEnd('/') + new Uri(url).PathAndQuery;
-				if (new Uri(address).IsFile)
+				Uri source = new Uri(address);
+				if (source.IsFile)
 				{
-					m_Bytes = await File.ReadAllBytesAsync(new Uri(address).LocalPath);
+					m_Bytes = await File.ReadAllBytesAsync(source.LocalPath);
 					m_Progress = 1f;
 				}
 				else using (HttpResponseMessage response = await s_Client.GetAsync(address, HttpCompletionOption.ResponseHeadersRead))
