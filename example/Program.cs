@@ -45,7 +45,8 @@ static class Program
 			Console.WriteLine("back key: " + GameManager.instance.m_eInGameState + ", pause screen " + Scenes.Find("Race/HUD/Pause").activeSelf + ", time scale " + Time.timeScale);
 		}
 		Tap("Race/HUD", "QuitGame");
-		Console.WriteLine("quit: " + Application.loadedLevelName);
+		Play(0.1f);
+		Console.WriteLine("quit, back in the " + Application.loadedLevelName + ": " + Screens());
 		return 0;
 	}
 

@@ -14,13 +14,18 @@ public static class Scenes
 		return root;
 	}
 
-	/// <summary>For SceneManager.sceneLoaded: the garage, and the race that the loading scene leads into from the garage.</summary>
+	/// <summary>
+	/// For SceneManager.sceneLoaded: builds the garage and the race scene. The loading scene leads on,
+	/// as the game's own does: back to the garage when a race was quit (state InGame), else to the race.
+	/// </summary>
 	public static void Build(Scene scene, LoadSceneMode mode)
 	{
 		if (scene.name == "Garage")
 			BuildGarage();
-		else if (scene.name == "LoadingScene" && GlobalManager.instance.m_eGameState == EGameState.Garage)
+		else if (scene.name == "Race")
 			BuildRace();
+		else if (scene.name == "LoadingScene")
+			Application.LoadLevel(GlobalManager.instance.m_eGameState == EGameState.InGame ? "Garage" : "Race");
 	}
 
 	public static void BuildGarage()

@@ -154,7 +154,7 @@ public class LocalMultiPlayerTests : World
 		BluetoothRadio.Receive("J");
 		Host.Step();
 		SceneManager.sceneLoaded -= log;
-		Assert.Equal(new[] { "LoadingScene", "GameSceneHUD" }, loads);
+		Assert.Equal(new[] { "Race", "GameSceneHUD" }, loads);
 		Assert.Equal("Bob", BluetoothRadio.ConnectedPeer);
 	}
 }

@@ -84,7 +84,7 @@ public class OnlineTests : World
 	public void Online_lobby_makes_a_room_lists_its_players_loads_the_race_and_starts_it_once_all_are_ready()
 	{
 		PhotonPlayer bob = OnlineRace();
-		Assert.Equal("LoadingScene", Application.loadedLevelName);
+		Assert.Equal("Race", Application.loadedLevelName);
 		Assert.False(PhotonNetwork.room.open);
 		Assert.False(RaceManager.isCounting);
 		Ready(bob);

@@ -16,6 +16,7 @@ public class RaceTests : World
 			Host.Step();
 		}
 		Tap("Garage", "LoadSelectedLevel");
+		Host.Step();
 		Host.Run(seconds);
 	}
 
@@ -99,7 +100,7 @@ public class RaceTests : World
 	}
 
 	[Fact]
-	public void Single_player_pauses_by_swipe_or_escape_shows_options_resumes_restarts_and_refuses_pause_after_the_finish()
+	public void Single_player_pauses_by_swipe_or_escape_shows_options_resumes_refuses_pause_after_the_finish_restarts_and_quits_to_the_garage()
 	{
 		Go(EGameMode.SinglePlayer, 8.3f);
 		Touches(T(500, 700, TouchPhase.Began));
@@ -121,9 +122,17 @@ public class RaceTests : World
 		Get<Race_Manager>("Race/_RaceManager").IsRaceFinished = true;
 		Key(KeyCode.Escape);
 		Assert.False(On("Pause"));
+		GameObject race = GameObject.Find("Race");
 		Tap("Race/HUD", "RetartGame");
-		Assert.Null(GameObject.Find("Race"));
 		Assert.Contains("Restart Level", AdAndIAPManager.instance.loggedEvents);
+		Host.Run(1);
+		Assert.NotSame(race, GameObject.Find("Race"));
+		Assert.True(On("Three"));
+
+		Tap("Race/HUD", "QuitGame");
+		Host.Run(0.1f);
+		Assert.Equal("Garage", Application.loadedLevelName);
+		Assert.Equal(UIState.MainMenu, UIManager.instance.uiState);
 	}
 
 	[Fact]

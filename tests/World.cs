@@ -26,13 +26,14 @@ public abstract class World
 		Host.Run(0.1f);
 	}
 
-	/// <summary>From the garage into race 1 of chapter 1, run for seconds.</summary>
+	/// <summary>From the garage through the loading scene into race 1 of chapter 1, run for seconds.</summary>
 	protected static void Race(float seconds)
 	{
 		Garage();
 		PreferenceManager.selectedChapter = 1;
 		PreferenceManager.selectedLevel = 1;
 		Tap("Garage", "LoadSelectedLevel");
+		Host.Step();
 		Host.Run(seconds);
 	}
 
