@@ -29,6 +29,8 @@ public class GameManager : MonoBehaviour {
 	{
 		instance = this;
 		GlobalManager.instance.SetGameState(EGameState.InGame);
+		if(SoundManager.instance && PreferenceManager.isSoundEnabled)
+			SoundManager.instance.PlayBGMusic();
 		isTouchControl = PreferenceManager.isTouchControl;
 	}
 

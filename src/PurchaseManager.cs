@@ -17,7 +17,7 @@ public class PurchaseManager : MonoBehaviour
     // Read JSON from file
     private JSONNode ReadFileIntoNode(string file)
     {
-        // Returns null when the file does not exist; nothing is parsed in that case.
+        // Returns null when the file does not exist (Awake then starts from an empty object).
         JSONNode N = null;
         string temp = null;   
 
@@ -41,7 +41,7 @@ public class PurchaseManager : MonoBehaviour
     }
 
     void Awake() {
-        JPurchaseItemInfo = ReadFileIntoNode("ItemPurchaseInfo");
+        JPurchaseItemInfo = ReadFileIntoNode("ItemPurchaseInfo") ?? JSON.Parse("{}");
     }
 
     //Return if a item is purchased or not

@@ -35,6 +35,8 @@ public class UIManager : MonoBehaviour
 	{
 		instance = this;
 		GlobalManager.instance.SetGameState (EGameState.Garage);
+		if (SoundManager.instance && PreferenceManager.isSoundEnabled)
+			SoundManager.instance.PlayBGMusic ();
 	}
 
 	// Returns null for a state with no screen of its own.

@@ -25,15 +25,19 @@ public class SettingsTests : World
 	}
 
 	[Fact]
-	public void A_later_launch_keeps_a_changed_setting()
+	public void Settings_changed_in_the_garage_survive_back_to_quit_and_a_later_launch()
 	{
-		Scenes.Load("Managers");
+		Garage();
 		PreferenceManager.SpeedUnit = "Mph";
-		PlayerPrefs.Save();
+		PreferenceManager.playerName = "ANN";
+		PreferenceManager.bankBalance = 2500;
+		Tap("Garage/TopBar", "UIBackButtonPressed");
+		Assert.True(Application.quitRequested);
 		Host.Reset();	// same persistentDataPath: the same PlayerPrefs file
 		Scenes.Load("Managers");
 		Assert.Equal("Mph", PreferenceManager.SpeedUnit);
-		Assert.Equal("GUEST", PreferenceManager.playerName);
+		Assert.Equal("ANN", PreferenceManager.playerName);
+		Assert.Equal(2500, PreferenceManager.bankBalance);
 	}
 
 	[Fact]
@@ -53,18 +57,20 @@ public class SettingsTests : World
 	}
 
 	[Fact]
-	public void Purchases_start_without_a_file_and_throw_nothing()
+	public void Without_a_file_nothing_is_purchased_and_the_first_purchase_is_saved_for_the_next_launch()
 	{
-		int thrown = 0;
-		Application.LogCallback count = (message, stack, type) => { if (type == LogType.Exception) thrown++; };
-		Application.logMessageReceived += count;
-		new GameObject("Store").AddComponent<PurchaseManager>();
-		Application.logMessageReceived -= count;
-		Assert.Equal(0, thrown);
+		PurchaseManager store = new GameObject("Store").AddComponent<PurchaseManager>();
+		Assert.False(store.GetPurchaseItemState("Audi", ECarParts.Rim, 2));
+		store.SetPurchaseItemState("Audi", ECarParts.Rim, 2, true);
+		store.SavePurchaseItemInfo();
+		Host.Reset();
+		store = new GameObject("Store").AddComponent<PurchaseManager>();
+		Assert.True(store.GetPurchaseItemState("Audi", ECarParts.Rim, 2));
+		Assert.False(store.GetPurchaseItemState("Audi", ECarParts.Rim, 1));
 	}
 
 	[Fact]
-	public void Music_plays_the_garage_track_in_the_garage_and_a_race_track_elsewhere_looping_at_the_saved_volumes()
+	public void Music_plays_the_garage_track_in_the_garage_and_a_race_track_in_the_race_looping_at_the_saved_volumes()
 	{
 		PlayerPrefs.SetInt("1", 1);	// not a first launch
 		PreferenceManager.isSoundEnabled = true;
@@ -72,8 +78,9 @@ public class SettingsTests : World
 		PreferenceManager.SFXVolume = 0.6f;
 		PlayerPrefs.Save();
 		Scenes.Load("Managers");
-		Scenes.BuildGarage();
-		Host.Step();
+		Scenes.Load("Splash");
+		Host.Run(0.5f);
+		Assert.Equal("Garage", Application.loadedLevelName);
 		AudioSource music = SoundManager.instance.audioSource;
 		Assert.Equal("AuX - Emotions [Creative Commons]", music.clip.name);
 		Assert.True(music.isPlaying && music.loop && music.ignoreListenerVolume);
@@ -84,10 +91,9 @@ public class SettingsTests : World
 		Host.Broadcast("OnApplicationPause", false);
 		Assert.False(AudioListener.pause);
 
-		Host.Reset();
-		Scenes.Load("Managers");
-		Host.Step();
-		music = SoundManager.instance.audioSource;
+		Tap("Garage", "LoadSelectedLevel");
+		Host.Run(0.1f);
+		Assert.Equal("Race", Application.loadedLevelName);
 		Assert.Contains(music.clip.name, new[] { "HeavyVirus - Memories [Creative Commons]", "OurAutobiography - Lights", "The Ground Above - Keep It Hot" });
 		Assert.True(music.isPlaying && music.loop);
 	}

@@ -57,7 +57,8 @@ namespace UnityEngine
 			logMessageReceived?.Invoke(message + "", (message as Exception)?.StackTrace ?? "", type);
 		}
 
-		public static void Quit() { quitRequested = true; }
+		/// <summary>Writes PlayerPrefs to disk, as the engine does when the application quits.</summary>
+		public static void Quit() { quitRequested = true; PlayerPrefs.Save(); }
 
 		/// <summary>The load happens at the end of the frame: see LoadPending.</summary>
 		public static void LoadLevel(string name) { Load(name, false); }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): PlayerPrefs, typed values kept in memory and
-// written by Save to PlayerPrefs.json under Application.persistentDataPath.
+// written by Save (and Application.Quit) to PlayerPrefs.json under Application.persistentDataPath.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
