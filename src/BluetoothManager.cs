@@ -139,15 +139,18 @@ public class BluetoothManager : MonoBehaviour
 		if (peerNames.Length > 0)
 			_peerList.AddRange (peerNames.Split (BluetoothConstants.SEPERATOR_COMMA));
 		UILocalMultiPlayer.OnPeersFound ();
+		_UILocalMultiPlayer.SendMessage ("DismissFindPeersDialog");
 	}
 
-	// Radio callback: a peer connected to us, so we host and pick the race.
+	// Radio callback: a peer connected to us, so we host and pick the race: Select Chapter
+	// shows, and Start waits until the chapter is picked (UILocalMultiPlayer.OnSelectChapter).
 	void OnConnectedAsHost (string peerName)
 	{
 		IsConnectionEstablished = true;
 		IsHost = true;
 		m_IsConnectionLost = false;
-		_UILocalMultiPlayer.EnableStartButton ();
+		_UILocalMultiPlayer.FindPeersButton.SetActive (false);
+		_UILocalMultiPlayer.SelectChapterButton.SetActive (true);
 	}
 
 	// Radio callback: our connection was accepted; we wait for the host to start.

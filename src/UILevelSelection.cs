@@ -111,9 +111,9 @@ public class UILevelSelection : MonoBehaviour
 
 		public void SelectCar ()
 		{
-				//In Local mp, just load into the level.
+				//In Local mp, send the race to the peer and load into it.
 				if (GlobalManager.instance.m_eGameMode == EGameMode.LocalMultiPlayer) {
-						UIManager.instance.LoadSelectedLevel ();
+						BluetoothManager.Instance.StartRace ();
 				} else {
 						UIManager.instance.SelectCar ();
 				}

@@ -45,15 +45,22 @@ public class LocalMultiPlayerTests : World
 		return lobby.serverList.transform;
 	}
 
+	// The host's Select Chapter, chapter 1, the race's panel and the race screen's next.
+	static void PickRace(int race)
+	{
+		Tap("Garage/Local", "OnSelectChapter");
+		Tap("Garage/Chapters/1", "OnClick");
+		Scenes.Find("Garage/Levels/Panel/Wrap").transform.GetChild(race - 1).gameObject.SendMessage("OnClick");
+		Tap("Garage/Levels", "SelectCar");
+	}
+
 	// A peer connects to this phone, which starts race 1 of chapter 1 as the host.
 	static void HostRace()
 	{
 		Lobby();
 		BluetoothRadio.PeerConnects("Bob");
 		Host.Step();
-		PreferenceManager.selectedChapter = 1;
-		PreferenceManager.selectedLevel = 1;
-		Tap("Garage/Local", "StartGame");
+		PickRace(1);
 		Host.Run(1f);
 	}
 
@@ -87,33 +94,28 @@ public class LocalMultiPlayerTests : World
 		Assert.False(BluetoothManager.Instance.m_WaitingToConnect);
 
 		dialog.okButton.SendMessage("OnClick");
-		Host.Step();
-		Assert.False(dialog.gameObject.activeSelf);
 		Host.Run(0.2f);
-		Assert.True(dialog.gameObject.activeSelf);
 		Assert.Equal("REFRESHING PEERS", dialog.headerLabel.text);
+		Assert.False(dialog.gameObject.activeSelf);
 	}
 
 	[Fact]
-	public void The_host_picks_the_chapter_then_Start_sends_it_with_the_level_and_loads_the_race()
+	public void The_search_dialog_closes_with_the_list_and_the_new_host_picks_chapter_and_race_whose_next_starts_both_phones()
 	{
-		UILocalMultiPlayer lobby = Lobby();
+		Searched(true);
+		DialogManager dialog = UIManager.instance.dialogManger;
+		Assert.Equal("REFRESHING PEERS", dialog.headerLabel.text);
+		Assert.False(dialog.gameObject.activeSelf);
 		BluetoothRadio.PeerConnects("Bob");
 		Host.Step();
-		Assert.True(lobby.StartButton.activeSelf);
-		Assert.False(lobby.FindPeersButton.activeSelf);
+		UILocalMultiPlayer lobby = UIManager.instance.localMultiPlayerPanel;
+		Assert.True(lobby.SelectChapterButton.activeSelf);
+		Assert.False(lobby.StartButton.activeSelf || lobby.FindPeersButton.activeSelf);
 
-		Tap("Garage/Local", "OnSelectChapter");
-		Assert.Equal(UIState.ChapterSelection, UIManager.instance.uiState);
-		Scenes.Find("Garage/Chapters/1").SendMessage("OnClick");
-		UIManager.instance.SelectLevel(3, false);
-		Tap("Garage", "LoadLocalMultiPlayer");
-		Assert.Equal("RESELECT CHAPTER", lobby.SelectChapterLabel.GetComponent<UILabel>().text);
-		Assert.True(lobby.StartButton.activeSelf);
-
-		Tap("Garage/Local", "StartGame");
-		Assert.Equal(new[] { "S1_3" }, BluetoothRadio.Sent);
-		Assert.Equal("LoadingScene", Application.loadedLevelName);
+		PickRace(4);
+		Assert.Equal(new[] { "S1_4" }, BluetoothRadio.Sent);
+		Host.Step();
+		Assert.Equal("Race", Application.loadedLevelName);
 	}
 
 	[Fact]
