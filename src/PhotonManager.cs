@@ -266,6 +266,10 @@ public class PhotonManager : Photon.MonoBehaviour
             m_onJoinedRoomCalled = false;
             UIOnlineMultiPlayer.SharedInstance.GoToMainMenu();
         }
+        else
+        {
+            StartCoroutine(DisconnectedFromPhoton());
+        }
         this.enabled = false;
     }
 	
@@ -504,6 +508,9 @@ public class PhotonManager : Photon.MonoBehaviour
         Debug.Log("StartGameEveryWhere>>>>:m_onJoinedRoomCalled:"+m_onJoinedRoomCalled);
         PreferenceManager.selectedChapter = chaptertoLoad + 1;
         PreferenceManager.selectedLevel = levelToLoad;
+        onlineRaceStarted = false;
+        raceStartTimer = 0;
+        ReadyToRaceOnlineDict.Clear();
         PhotonNetwork.LoadLevel("LoadingScene");
     }
 
@@ -528,6 +535,9 @@ public class PhotonManager : Photon.MonoBehaviour
 	void RPCRestartGame()
 	{
         Debug.Log("RPCRestartGame");
+        onlineRaceStarted = false;
+        raceStartTimer = 0;
+        ReadyToRaceOnlineDict.Clear();
         if (_UIGameSceneHUD)
         {
             _UIGameSceneHUD.RestartMyGame();

@@ -26,10 +26,13 @@ public class UIOnlineMultiPlayer : MonoBehaviour
 		SharedInstance = this;
 	}
 
-	// The room buttons show once the lobby is joined.
+	// The room buttons show once the lobby is joined, Start once a room is (JoinedRandomRoom).
+	// A lost connection disabled the manager, so it is enabled again first.
 	void OnEnable ()
 	{
 		RoomButtons.SetActive (false);
+		StartButton.SetActive (false);
+		PhotonManager.SharedInstance.enabled = true;
 		PhotonManager.SharedInstance.ConnectToPhoton ();
 	}
 

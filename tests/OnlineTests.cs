@@ -13,10 +13,15 @@ public class OnlineTests : World
 		return go;
 	}
 
-	// The garage's Online screen holds the lobby panel and its parts, as a scene would; then it opens.
 	void Lobby()
 	{
 		Garage();
+		OpenLobby();
+	}
+
+	// The garage's Online screen holds the lobby panel and its parts, as a scene would; then it opens.
+	void OpenLobby()
+	{
 		GameObject online = Scenes.Find("Garage/Online");
 		lobby = online.AddComponent<UIOnlineMultiPlayer>();
 		lobby.rowPrefab = Part(online, "Row");
@@ -43,12 +48,18 @@ public class OnlineTests : World
 		return rows;
 	}
 
-	// Connected, a random room is made here: its name, the start button and the list show.
+	// The lobby opens with no room and no Start; connected, a random room is made here.
 	void Room()
 	{
 		Lobby();
 		Assert.Equal("CONNECTING TO SERVER", Header);
-		Assert.False(lobby.RoomButtons.activeSelf);
+		Assert.False(lobby.RoomButtons.activeSelf || lobby.StartButton.activeSelf);
+		Joined();
+	}
+
+	// Once connected, the room buttons show; the room made by Join Random Room shows its name, Start and the list.
+	void Joined()
+	{
 		Host.Run(0.2f);
 		Assert.False(Dialog.activeSelf);
 		Assert.True(lobby.RoomButtons.activeSelf);
@@ -59,10 +70,15 @@ public class OnlineTests : World
 		Assert.Equal("GUEST;", Rows());
 	}
 
-	// Bob joins the room and the master starts the game.
 	PhotonPlayer OnlineRace()
 	{
 		Room();
+		return BobJoinsAndTheGameStarts();
+	}
+
+	// Bob joins the room and the master starts the game.
+	PhotonPlayer BobJoinsAndTheGameStarts()
+	{
 		PhotonPlayer bob = PhotonNetwork.RemotePlayerJoins("Bob");
 		Host.Run(0.2f);
 		Assert.Equal("GUEST;Bob;", Rows());
@@ -178,9 +194,10 @@ public class OnlineTests : World
 	}
 
 	[Fact]
-	public void Pause_resume_and_restart_everywhere_reach_the_HUD()
+	public void Pause_resume_and_restart_everywhere_reach_the_HUD_and_the_restarted_race_starts_when_all_are_ready_again()
 	{
-		OnlineRace();
+		PhotonPlayer bob = OnlineRace();
+		Ready(bob);
 		UIGameSceneHUD hud = Get<UIGameSceneHUD>("Race/HUD");
 		PhotonManager.SharedInstance.PauseGameEveryWhere();
 		Assert.True(hud.pauseScreen.activeSelf);
@@ -190,10 +207,28 @@ public class OnlineTests : World
 		Assert.Equal(EInGameState.RaceGoingOn, GameManager.instance.m_eInGameState);
 		PhotonManager.SharedInstance.RestartGame();
 		Assert.True(hud.loadingScreen.activeSelf);
+		Host.Run(1);
+		Assert.False(RaceManager.isCounting);
+		Ready(bob);
+		Assert.True(RaceManager.isCounting);
 	}
 
 	[Fact]
-	public void Finishing_is_recorded_a_leaver_is_dropped_from_the_race_and_a_lost_connection_goes_to_the_garage()
+	public void A_connection_lost_in_the_lobby_goes_back_to_the_main_menu_and_the_lobby_entered_again_starts_a_race()
+	{
+		Room();
+		PhotonNetwork.Disconnect();
+		Host.Run(0.1f);
+		Assert.Equal(UIState.MainMenu, UIManager.instance.uiState);
+
+		Tap("Garage", "LoadOnlineMultiPlayer");
+		Joined();
+		Ready(BobJoinsAndTheGameStarts());
+		Assert.True(RaceManager.isCounting);
+	}
+
+	[Fact]
+	public void Finishing_is_recorded_a_leaver_is_dropped_from_the_race_and_a_lost_connection_goes_to_the_garage_whose_lobby_starts_a_new_race()
 	{
 		PhotonPlayer bob = OnlineRace();
 		Ready(bob);
@@ -217,5 +252,11 @@ public class OnlineTests : World
 		Assert.Equal("Garage", Application.loadedLevelName);
 		Assert.True(manager.m_DisConnectedFromPhoton);
 		Assert.False(manager.enabled);
+
+		Host.Run(0.1f);
+		OpenLobby();
+		Joined();
+		Ready(BobJoinsAndTheGameStarts());
+		Assert.True(RaceManager.isCounting);
 	}
 }
