@@ -19,6 +19,7 @@ public class AssetBundleSample : MonoBehaviour
 	/// Shows download progress as a whole percent and clears the label at 100.
 	/// </summary>
 	void Update(){
+		if (www == null) return;
 		int progress = (int)(www.progress * 100.0f);
 		if(progress.ToString() != "100" ){
 			guitext.text = progress.ToString()+"%";
@@ -40,6 +41,7 @@ public class AssetBundleSample : MonoBehaviour
 				www = WWW.LoadFromCacheOrDownload (url, version);
 		       yield return www; 	
 		}
+		if (www == null) yield break;
 		Debug.Log (" Loaded ") ;
         if (www.error != null)
         {

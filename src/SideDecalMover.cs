@@ -32,15 +32,14 @@ public class SideDecalMover : MonoBehaviour {
 		projectorTransform = projector.transform;
 		symmetryProjectorTransform = symmetryProjector.transform;
 		LoadSavedTransform();
-		// Only the main projector is refreshed here. The mirrored one changes only in
-		// PurchaseDecal.
+		// The main projector is refreshed here. The mirrored one changes when a saved transform
+		// is restored and in PurchaseDecal.
 		decalUpdater.UpdateProjectors();
 	}
 
 	private void LoadSavedTransform()
 	{
-		// The saved transform is applied only after a purchase. TopDecalMover uses the same keys,
-		// so both restore from whichever PurchaseDecal ran last.
+		// The saved transform is applied only after a purchase. TopDecalMover keeps its own keys.
 		if (PlayerPrefsX.GetBool("DecalPurchased"))
 		{
 			Vector3[] t = PlayerPrefsX.GetVector3Array("DecalTransform");
@@ -50,6 +49,7 @@ public class SideDecalMover : MonoBehaviour {
 			// local.
 			projectorTransform.eulerAngles = t[1];
 			projectorTransform.localScale = t[2];
+			UpdateSymmetryDecal(projectorTransform);
 		}
 		
 	}

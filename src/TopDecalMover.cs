@@ -27,10 +27,10 @@ public class TopDecalMover : MonoBehaviour {
 
 	private void LoadSavedTransform()
 	{
-		// Shares the "DecalPurchased" and "DecalTransform" keys with SideDecalMover.
-		if (PlayerPrefsX.GetBool("DecalPurchased"))
+		// Its own keys, apart from SideDecalMover's "DecalPurchased" and "DecalTransform".
+		if (PlayerPrefsX.GetBool("TopDecalPurchased"))
 		{
-			Vector3[] t = PlayerPrefsX.GetVector3Array("DecalTransform");
+			Vector3[] t = PlayerPrefsX.GetVector3Array("TopDecalTransform");
 			projectorTransform.localPosition = t[0];
 			projectorTransform.eulerAngles = t[1];
 			projectorTransform.localScale = t[2];
@@ -112,7 +112,7 @@ public class TopDecalMover : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Saves over the same keys as SideDecalMover's purchase, without any mirroring.
+	/// Saves under its own keys, without any mirroring.
 	/// </summary>
 	public void PurchaseDecal()
 	{
@@ -124,7 +124,7 @@ public class TopDecalMover : MonoBehaviour {
         arr[0] = p;
         arr[1] = r;
         arr[2] = s;
-        PlayerPrefsX.SetVector3Array("DecalTransform", arr);
-		PlayerPrefsX.SetBool("DecalPurchased", true);
+        PlayerPrefsX.SetVector3Array("TopDecalTransform", arr);
+		PlayerPrefsX.SetBool("TopDecalPurchased", true);
 	}
 }

@@ -919,7 +919,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 	
 	private void ResumeGame()	
 	{
-		nitroProgressBar.gameObject.SetActive(true);
+		nitroProgressBar.gameObject.SetActive(!driveTrain || driveTrain.isNOSActivatedInTheCar);
 		//Bluetooth Code
 		
 		if(GlobalManager.instance.m_eGameMode == EGameMode.LocalMultiPlayer)

@@ -77,28 +77,39 @@ public class PropsTests : World
 	}
 
 	[Fact]
-	public void Purchased_decal_is_saved_mirrored_and_restored_on_the_next_visit()
+	public void Purchased_decals_are_saved_the_side_one_mirrored_and_each_restored_under_its_own_keys_on_the_next_launch()
 	{
+		TopDecalMover top = Top();
 		SideDecalMover side = Side();
 		Host.Step();
-		Transform p = side.projector.transform, m = side.symmetryProjector.transform;
+		top.projector.transform.localPosition = new Vector3(0, 2, 0);
+		top.PurchaseDecal();
+		Transform p = side.projector.transform;
 		p.localPosition = new Vector3(0.2f, 0.5f, 1);
 		p.eulerAngles = new Vector3(0, 30, 0);
 		p.localScale = new Vector3(2, 1, 3);
 		side.PurchaseDecal();
-		Near(new Vector3(-1, 0.5f, 1), m.localPosition);
-		Assert.Equal(330f, m.eulerAngles.y, 2);
-		Near(new Vector3(-2, 1, 3), m.localScale);
-		Near(m.localScale, side.symmetryDecalUpdater.lastScale);
-
-		Transform side2 = Side().projector.transform, top = Top().projector.transform;
-		Host.Step();
-		foreach (Transform t in new[] { side2, top })
+		void Posed(SideDecalMover s)
 		{
-			Near(p.localPosition, t.localPosition);
+			Transform t = s.projector.transform, m = s.symmetryProjector.transform;
+			Near(new Vector3(0.2f, 0.5f, 1), t.localPosition);
 			Assert.Equal(30f, t.eulerAngles.y, 2);
-			Near(p.localScale, t.localScale);
+			Near(new Vector3(2, 1, 3), t.localScale);
+			Near(new Vector3(-1, 0.5f, 1), m.localPosition);
+			Assert.Equal(330f, m.eulerAngles.y, 2);
+			Near(new Vector3(-2, 1, 3), m.localScale);
+			Near(m.localScale, s.symmetryDecalUpdater.lastScale);
 		}
+		Posed(side);
+
+		Application.Quit();
+		Host.Reset();	// the next launch, with PlayerPrefs as saved
+		side = Side();
+		Transform top2 = Top().projector.transform;
+		Host.Step();
+		Posed(side);
+		Near(new Vector3(0, 2, 0), top2.localPosition);
+		Near(Vector3.one, top2.localScale);
 	}
 
 	[Fact]
@@ -285,9 +296,12 @@ public class PropsTests : World
 			Assert.Equal("", text.text);
 
 			Host.Reset();
+			int thrown = 0;
+			Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) thrown++; };
 			new GameObject("Sample").AddComponent<AssetBundleSample>().guitext = text;
 			RunUntil(() => GameObject.Find("Mustang(Clone)"), 50);
 			Assert.Null(GameObject.Find("Mustang(Clone)"));
+			Assert.Equal(0, thrown);
 		}
 		finally { Environment.SetEnvironmentVariable("UNITY_WWW_HOST", null); }
 	}

@@ -102,7 +102,10 @@ public class RaceTests : World
 	[Fact]
 	public void Single_player_pauses_by_swipe_or_escape_shows_options_resumes_refuses_pause_after_the_finish_restarts_and_quits_to_the_garage()
 	{
-		Go(EGameMode.SinglePlayer, 8.3f);
+		Go(EGameMode.SinglePlayer, 0);
+		Get<Drivetrain>("Race/PlayerCar").isNOSActivatedInTheCar = false;
+		Host.Run(8.3f);
+		Assert.False(On("Nitro"));
 		Touches(T(500, 700, TouchPhase.Began));
 		Touches(T(500, 300, TouchPhase.Moved));
 		Touches(T(500, 300, TouchPhase.Ended));
@@ -110,7 +113,7 @@ public class RaceTests : World
 		Assert.True(On("Pause"));
 		Assert.Equal(0f, Time.timeScale);
 		Key(KeyCode.Escape);
-		Assert.False(On("Pause"));
+		Assert.False(On("Pause") || On("Nitro"));
 		Assert.Equal(1f, Time.timeScale);
 		Key(KeyCode.Escape);
 		Tap("Race/HUD", "LoadOptionScreen");
