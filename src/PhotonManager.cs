@@ -508,9 +508,7 @@ public class PhotonManager : Photon.MonoBehaviour
         Debug.Log("StartGameEveryWhere>>>>:m_onJoinedRoomCalled:"+m_onJoinedRoomCalled);
         PreferenceManager.selectedChapter = chaptertoLoad + 1;
         PreferenceManager.selectedLevel = levelToLoad;
-        onlineRaceStarted = false;
-        raceStartTimer = 0;
-        ReadyToRaceOnlineDict.Clear();
+        ResetOnlineRaceStart();
         PhotonNetwork.LoadLevel("LoadingScene");
     }
 
@@ -535,14 +533,20 @@ public class PhotonManager : Photon.MonoBehaviour
 	void RPCRestartGame()
 	{
         Debug.Log("RPCRestartGame");
-        onlineRaceStarted = false;
-        raceStartTimer = 0;
-        ReadyToRaceOnlineDict.Clear();
+        ResetOnlineRaceStart();
         if (_UIGameSceneHUD)
         {
             _UIGameSceneHUD.RestartMyGame();
         }
 	}
+
+    // Every player is sent into a race: Update's start logic waits for this race's ready notices.
+    void ResetOnlineRaceStart()
+    {
+        onlineRaceStarted = false;
+        raceStartTimer = 0;
+        ReadyToRaceOnlineDict.Clear();
+    }
 	
 	public void RestartMyGame()
 	{
