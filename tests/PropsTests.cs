@@ -282,6 +282,7 @@ public class PropsTests : World
 		File.WriteAllText(Path.Combine(dir, "wpassetbundle", "Track_1.unity3d"), "{}");
 		File.WriteAllText(Path.Combine(dir, "s", "sample", "Mustang.iphone.unity3d"), "{\"name\":\"Mustang\"}");
 		Environment.SetEnvironmentVariable("UNITY_WWW_HOST", new Uri(dir).AbsoluteUri);
+		Application.LogCallback count = null;
 		try
 		{
 			new GameObject("Ab").AddComponent<AbTest>();
@@ -297,12 +298,17 @@ public class PropsTests : World
 
 			Host.Reset();
 			int thrown = 0;
-			Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) thrown++; };
+			count = (message, stack, type) => { if (type == LogType.Exception) thrown++; };
+			Application.logMessageReceived += count;
 			new GameObject("Sample").AddComponent<AssetBundleSample>().guitext = text;
 			RunUntil(() => GameObject.Find("Mustang(Clone)"), 50);
 			Assert.Null(GameObject.Find("Mustang(Clone)"));
 			Assert.Equal(0, thrown);
 		}
-		finally { Environment.SetEnvironmentVariable("UNITY_WWW_HOST", null); }
+		finally
+		{
+			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", null);
+			Application.logMessageReceived -= count;
+		}
 	}
 }
