@@ -15,6 +15,7 @@ public class AICarController : CarController
     private float m_fThrottleInput;
     private float m_fBrakeInput;
     private bool m_bIsRaceFinished = false;
+    private bool m_bHasMoved = false;
 
     private float m_fObstacleAvoidanceDistance = 10.0f;
     private float m_fObstacleAvoidanceWidth = 4.0f;
@@ -168,9 +169,11 @@ public class AICarController : CarController
 
         TraverseToWayPoint();
 
-        // Speed below 0.2 at the car's origin is treated as a crash. A fall below y = 0 also
-        // triggers a reset.
-        if (GetComponent<Rigidbody>().GetPointVelocity(transform.position).magnitude < 0.2f)
+        // Speed below 0.2 at the car's origin is treated as a crash once the car has moved off, so
+        // a car still standing on the grid is left there. A fall below y = 0 also triggers a reset.
+        float l_fSpeed = GetComponent<Rigidbody>().GetPointVelocity(transform.position).magnitude;
+        m_bHasMoved = m_bHasMoved || l_fSpeed >= 0.2f;
+        if (m_bHasMoved && l_fSpeed < 0.2f)
         {
             m_bIsCrashed = true;
         }
@@ -311,7 +314,7 @@ public class AICarController : CarController
 
     public int GetNextNodeToBeTraversed()
     {
-        if (m_iCurrentNode > m_WayPoints.Length)
+        if (m_iCurrentNode >= m_WayPoints.Length - 1)
         {
             return 0;
         }
@@ -413,12 +416,12 @@ public class AICarController : CarController
 
         m_goSideRightFrontPointEnd = new GameObject("SideRightFrontPointEnd");
         m_goSideRightFrontPointEnd.transform.parent = transform;
-        m_goSideRightFrontPointEnd.transform.position = m_vSideRightFrontPos + transform.TransformDirection(Vector3.right * m_fObstacleAvoidanceDistance);
+        m_goSideRightFrontPointEnd.transform.position = m_vSideRightFrontPos + transform.TransformDirection(Vector3.right * m_fObstacleAvoidanceSideDistance);
         m_goSideRightFrontPointEnd.transform.rotation = transform.rotation;
 
         m_vSideRightRearPos = transform.position + transform.TransformDirection(Vector3.right * m_fObstacleAvoidanceSideOffset);
         m_vSideRightRearPos.y = m_tViewPoint.position.y;
-        m_vSideRightRearPos += transform.TransformDirection(Vector3.forward * m_fObstacleAvoidanceSideFromMid);
+        m_vSideRightRearPos += transform.TransformDirection(Vector3.back * m_fObstacleAvoidanceSideFromMid);
         m_goSideRightRearPoint = new GameObject("SideRightRearPoint");
         m_goSideRightRearPoint.transform.parent = transform;
         m_goSideRightRearPoint.transform.position = m_vSideRightRearPos;
@@ -426,7 +429,7 @@ public class AICarController : CarController
 
         m_goSideRightRearPointEnd = new GameObject("SideRightRearPointEnd");
         m_goSideRightRearPointEnd.transform.parent = transform;
-        m_goSideRightRearPointEnd.transform.position = m_vSideRightRearPos + transform.TransformDirection(Vector3.right * m_fObstacleAvoidanceDistance);
+        m_goSideRightRearPointEnd.transform.position = m_vSideRightRearPos + transform.TransformDirection(Vector3.right * m_fObstacleAvoidanceSideDistance);
         m_goSideRightRearPointEnd.transform.rotation = transform.rotation;
 
 

@@ -244,15 +244,15 @@ public class RaceTests : World
 	}
 
 	[Fact]
-	public void Each_AI_car_takes_the_grid_slot_of_its_index()
+	public void Each_AI_car_takes_the_grid_slot_of_its_index_and_stays_there_while_standing_still()
 	{
 		Race(0);
 		GameObject first = Scenes.Find("Race/AICar");
 		GameObject second = Object.Instantiate(first);
 		second.GetComponent<Axles>().frontAxle = first.GetComponent<Axles>().frontAxle;
-		second.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
+		second.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		Get<Race_Manager>("Race/_RaceManager").aiCars = new[] { first, second };
-		Host.Step();
+		Host.Run(0.5f);
 		Near(new Vector3(3, 0, -10), first.transform.position);
 		Near(new Vector3(6, 0, -20), second.transform.position);
 	}
