@@ -17,6 +17,11 @@ public class AbTest : MonoBehaviour {
 		using (www) {
 			Debug.Log("Progress....  : "+ www.progress);		
       		yield return www;
+      		if (www.error != null)
+      		{
+      			Debug.LogError("WWW download had an error: " + www.error);
+      			yield break;
+      		}
 
       		// Loading the bundle lets LoadLevel find its scene by name.
       		bundle =www.assetBundle;    

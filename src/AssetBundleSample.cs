@@ -54,7 +54,7 @@ public class AssetBundleSample : MonoBehaviour
 		        if(! request.isDone){
 		        }
 		        else{
-		        	GameObject CarObj = assetBundle.mainAsset as GameObject;
+		        	GameObject CarObj = request.asset as GameObject;
 		        	Instantiate(CarObj);
 		        	Debug.Log("................................. CarObj "+CarObj.name);
 		            PlayerPrefs.SetString(url,"true");

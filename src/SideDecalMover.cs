@@ -87,7 +87,7 @@ public class SideDecalMover : MonoBehaviour {
 			projectorTransform.position = newPos;
 			decalUpdater.UpdateProjectors();
 		}
-		// Only x and z are scaled. Nothing keeps them above zero while scaling down.
+		// Only x and z are scaled. Scaling down stops before either would reach zero.
 		if (Input.GetKey(KeyCode.Q) || scaleUp)
 		{
 			Vector3 newScale = projectorTransform.localScale;
@@ -96,7 +96,7 @@ public class SideDecalMover : MonoBehaviour {
 			projectorTransform.localScale = newScale;
 			decalUpdater.UpdateProjectors();
 		}
-		if (Input.GetKey(KeyCode.E)|| scaleDown)
+		if ((Input.GetKey(KeyCode.E)|| scaleDown) && projectorTransform.localScale.x > speed * Time.deltaTime && projectorTransform.localScale.z > speed * Time.deltaTime)
 		{
 			Vector3 newScale = projectorTransform.localScale;
 			newScale.x -= speed * Time.deltaTime;
@@ -106,14 +106,13 @@ public class SideDecalMover : MonoBehaviour {
 		}
 		if (Input.GetKey(KeyCode.Z)|| rotateLeft)
 		{
-			// Rotation is not scaled by deltaTime, so it turns speed degrees per frame, e.g. 60
-			// degrees per second at 60 fps.
-			projectorTransform.Rotate(Vector3.up,  speed, Space.Self);
+			// Rotation is scaled by deltaTime like the moves, at 60 times speed degrees per second.
+			projectorTransform.Rotate(Vector3.up,  60 * speed * Time.deltaTime, Space.Self);
 			decalUpdater.UpdateProjectors();
 		}
 		if (Input.GetKey(KeyCode.X)|| rotateRight)
 		{
-			projectorTransform.Rotate(Vector3.up,  -speed,Space.Self);
+			projectorTransform.Rotate(Vector3.up,  -60 * speed * Time.deltaTime,Space.Self);
 			decalUpdater.UpdateProjectors();
 		}
 	}

@@ -42,7 +42,7 @@ public class TopDecalMover : MonoBehaviour {
 	void LateUpdate () {
 
 		newPosition = projectorTransform.position;
-		// L/J move along world x only. Q/E below change z scale only, with no lower limit.
+		// L/J move along world x only. Q/E below change z scale only; E stops before it reaches zero.
 		if (Input.GetKey(KeyCode.L) || moveLeft)
 		{
 			Vector3 newPos = projectorTransform.position;
@@ -64,7 +64,7 @@ public class TopDecalMover : MonoBehaviour {
 			projectorTransform.localScale = newScale;
               decalUpdater.UpdateProjectors();
 		}
-		if (Input.GetKey(KeyCode.E)|| scaleDown)
+		if ((Input.GetKey(KeyCode.E)|| scaleDown) && projectorTransform.localScale.z > speed * Time.deltaTime)
 		{
 			Vector3 newScale = projectorTransform.localScale;
 			newScale.z -= speed * Time.deltaTime;

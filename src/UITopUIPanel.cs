@@ -59,6 +59,11 @@ public class UITopUIPanel : MonoBehaviour {
         OnRespectUpdate += UpdateRespect;
     }
 
+    void OnDestroy() {
+        OnBankBalanceUpdate -= UpdateCash;
+        OnRespectUpdate -= UpdateRespect;
+    }
+
     /// <summary>
     /// States not listed here leave the panel as it is.
     /// </summary>

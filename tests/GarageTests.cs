@@ -110,6 +110,13 @@ public class GarageTests : World
 		Assert.True(Shown("TopBar"));
 		Tap("Garage/TopBar", "UIBackButtonPressed");
 		Assert.False(Shown("TopBar"));
+
+		Application.LoadLevel("Garage");
+		Host.Step();
+		PreferenceManager.bankBalance = 3000;
+		UITopUIPanel.UpdateCashLabel();
+		Assert.Equal("2500", cash.text);
+		Assert.Equal("3000", Get<UILabel>("Garage/TopBar/Cash").text);
 	}
 
 	[Fact]
