@@ -337,7 +337,7 @@ public class PhotonManager : Photon.MonoBehaviour
 							{
 								registeredRacers[i].RacerDestroyed=true;
 								PlayerIdDict.Remove(newPlayer);
-                                photonView.RPC("ShowOpponentDisconnectedMSG", PhotonTargets.All, newPlayer.name);
+                                ShowOpponentDisconnectedMSG(newPlayer.name);
 							}
 							break;
 						}
@@ -379,6 +379,7 @@ public class PhotonManager : Photon.MonoBehaviour
 		{
 			if(disconnectOnApplicationFocusLost)
 			{
+				disconnectOnApplicationFocusLost = false;
 				InvokeShowNoOtherPlayersDialog();
 			}
 		}
@@ -593,7 +594,7 @@ public class PhotonManager : Photon.MonoBehaviour
 				readyPlayersCount++;
 			}
 		}
-        if (readyPlayersCount >= 2)
+        if (readyPlayersCount >= 2 && readyPlayersCount == RaceReadyStatusDict.Count)
         {
             return true;
         }

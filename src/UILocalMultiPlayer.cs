@@ -109,6 +109,13 @@ public class UILocalMultiPlayer : MonoBehaviour
 				OnPeerListUpdated += new PeerListHandler (UpdatePeerList);
 		}
 
+		void OnDestroy ()
+		{
+				// Start and each refresh may each have left a subscription.
+				while (OnPeerListUpdated != null && System.Array.Exists (OnPeerListUpdated.GetInvocationList (), d => d.Target == this))
+						OnPeerListUpdated -= UpdatePeerList;
+		}
+
 		void DismissFindPeersDialog ()
 		{
 				UIManager.instance.HideDialogPanel ();

@@ -109,6 +109,22 @@ public class OnlineTests : World
 	}
 
 	[Fact]
+	public void The_master_sets_every_player_race_ready_only_once_all_in_the_room_are_ready()
+	{
+		Room();
+		PhotonPlayer bob = PhotonNetwork.RemotePlayerJoins("Bob"), cy = PhotonNetwork.RemotePlayerJoins("Cy");
+		Host.Run(0.2f);
+		PhotonManager manager = PhotonManager.SharedInstance;
+		manager.SendReadyStatus(PhotonNetwork.player, true);
+		manager.SendReadyStatus(bob, true);
+		Host.Run(0.1f);
+		Assert.False(manager.m_CanStartRace);
+		manager.SendReadyStatus(cy, true);
+		Host.Run(0.1f);
+		Assert.True(manager.m_CanStartRace);
+	}
+
+	[Fact]
 	public void Start_Race_button_starts_the_race_through_RaceCoordinator()
 	{
 		OnlineRace();
@@ -246,6 +262,14 @@ public class OnlineTests : World
 		Host.Step();
 		Assert.True(other.RacerDestroyed);
 		Assert.Equal("BOB GOT DISCONNECTED", Get<UILabel>("Race/HUD/Status").text);
+
+		UIGameSceneHUD hud = Get<UIGameSceneHUD>("Race/HUD");
+		Host.Broadcast("OnApplicationFocus", false);
+		Host.Broadcast("OnApplicationFocus", true);
+		Assert.Equal("LOST CONNECTION", hud.dialogManager.headerLabel.text);
+		hud.HideDialogPanel();
+		Host.Broadcast("OnApplicationFocus", true);
+		Assert.False(hud.dialogManager.gameObject.activeSelf);
 
 		PhotonNetwork.Disconnect();
 		Host.Step();
