@@ -25,6 +25,6 @@ public class ApplyShader : MonoBehaviour{
             meshRenderers = null;
             shaders = null;
         }
-        catch (Exception e) { }
+        catch (Exception e) { Debug.LogException(e); }
     }
 }

@@ -1,9 +1,9 @@
 using UnityEngine;
 
+[ExecuteInEditMode]
 public class ModifyCameraProjection : MonoBehaviour {
  public float vertOblique;
 
- [ExecuteInEditMode]
  void LateUpdate() {
  Matrix4x4 m = Camera.main.projectionMatrix;
  // Row 1, column 2 shifts clip-space y in proportion to depth, skewing the view vertically.

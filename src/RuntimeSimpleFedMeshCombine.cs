@@ -80,7 +80,10 @@ public class RuntimeSimpleFedMeshCombine : MonoBehaviour {
 	}
 
 	public void UnCombineMeshes () {
-		EnableRenderers(true);
+		// Destroyed originals have no renderers left to show.
+		if(!destroyBaseMeshes){
+			EnableRenderers(true);
+		}
 		if(combined){
 			DestroyImmediate(combined);	
 		}

@@ -62,7 +62,10 @@ public class RuntimeSimpleMeshCombine : MonoBehaviour {
 	}
 
 	public void UnCombineMeshes () {
-		EnableRenderers(true);
+		// Destroyed originals have no renderers left to show.
+		if(!destroyBaseMeshes){
+			EnableRenderers(true);
+		}
 		if(combined){
 			DestroyImmediate(combined);	
 		}

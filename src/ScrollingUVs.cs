@@ -28,4 +28,14 @@ public class ScrollingUVs : MonoBehaviour {
 
 		}
 	}
+
+	void OnDestroy()
+	{
+		// The copies that materials made for this renderer go with it.
+		if (isUnique) {
+			foreach (Material m in GetComponent<Renderer>().materials) {
+				Destroy (m);
+			}
+		}
+	}
 }

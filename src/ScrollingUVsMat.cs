@@ -15,13 +15,13 @@ public class ScrollingUVsMat : MonoBehaviour {
 			enabled = false; 
 			return;
 		}
-		// Starts after 2 s and repeats every 0.1 s, but each step adds only one frame's deltaTime.
+		// Starts after 2 s and repeats every 0.1 s; each step adds those 0.1 s of scrolling.
 		InvokeRepeating("AmimateUV", 2f, 0.1f);
 	}
 	
 	void AmimateUV() 
 	{
-		uvOffset += ( uvAnimationRate * Time.deltaTime );
+		uvOffset += ( uvAnimationRate * 0.1f );
 		mat.SetTextureOffset( textureName, uvOffset );
 	}
 }

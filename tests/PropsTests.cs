@@ -186,7 +186,7 @@ public class PropsTests : World
 		new GameObject("Sign").AddComponent<ScrollingUVsMat>().mat = m;
 		Host.Run(3f);
 		Assert.Equal(3f, mat.GetTextureOffset("_MainTex").x, 3);
-		Assert.Equal(10 / 60f, m.GetTextureOffset("_MainTex").x, 4);
+		Assert.Equal(1f, m.GetTextureOffset("_MainTex").x, 4);
 	}
 
 	[Fact]
