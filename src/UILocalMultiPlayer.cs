@@ -112,7 +112,7 @@ public class UILocalMultiPlayer : MonoBehaviour
 		void OnDestroy ()
 		{
 				// Start and each refresh may each have left a subscription.
-				while (OnPeerListUpdated != null && System.Array.Exists (OnPeerListUpdated.GetInvocationList (), d => d.Target == this))
+				while (OnPeerListUpdated != null && System.Array.Exists (OnPeerListUpdated.GetInvocationList (), d => d.Target == (object)this))
 						OnPeerListUpdated -= UpdatePeerList;
 		}
 
