@@ -105,15 +105,15 @@ public class UILocalMultiPlayer : MonoBehaviour
 						dialogManger.headerLabel.gameObject.SetActive (true);
 				}
 		
-				// Needed because UpdatePeerList unsubscribed itself after the last update.
+				// Needed because UpdatePeerList unsubscribed itself after the last update; the one from
+				// Start or an earlier refresh is dropped first, so the panel holds one at most.
+				OnPeerListUpdated -= UpdatePeerList;
 				OnPeerListUpdated += new PeerListHandler (UpdatePeerList);
 		}
 
 		void OnDestroy ()
 		{
-				// Start and each refresh may each have left a subscription.
-				while (OnPeerListUpdated != null && System.Array.Exists (OnPeerListUpdated.GetInvocationList (), d => d.Target == (object)this))
-						OnPeerListUpdated -= UpdatePeerList;
+				OnPeerListUpdated -= UpdatePeerList;
 		}
 
 		void DismissFindPeersDialog ()
