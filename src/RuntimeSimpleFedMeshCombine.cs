@@ -35,7 +35,7 @@ public class RuntimeSimpleFedMeshCombine : MonoBehaviour {
 
         Debug.Log("Simple Mesh Combine: Combined " + meshFilters.Length + " Meshes");
 		// Every part is drawn with the first mesh's material, and other materials are dropped.
-		material = (Material)meshes[0].GetComponent<MeshRenderer>().sharedMaterial;
+		material = meshes[0].GetComponent<MeshRenderer>().sharedMaterial;
 		combinedGameOjects = new GameObject[meshFilters.Length];
 		int i=0;
 		while (i < meshFilters.Length) {

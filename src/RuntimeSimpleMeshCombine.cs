@@ -28,7 +28,7 @@ public class RuntimeSimpleMeshCombine : MonoBehaviour {
 
         // The first MeshRenderer found under this object supplies the material for all parts, even
         // if it is not meshFilters[0].
-        material = (Material)gameObject.GetComponentInChildren<MeshRenderer>().sharedMaterial;
+        material = gameObject.GetComponentInChildren<MeshRenderer>().sharedMaterial;
         combinedGameOjects = new GameObject[meshFilters.Length];
         for (int i = 0; i < meshFilters.Length; i++) {
             combinedFrags.GetComponent<MeshRenderer>().sharedMaterial = material;

@@ -243,7 +243,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 				}
 			}else
 			{
-				playerData = GameObject.FindGameObjectWithTag("Car") as GameObject;
+				playerData = GameObject.FindGameObjectWithTag("Car");
 			}
 		}catch{
 			Debug.LogError("IJS ERROR : Could not find Player Car. Use Car Tag for Player Car");

@@ -104,7 +104,7 @@ public class UILevelSelection : MonoBehaviour
 				selectedLevel = go;
 				
 				if (lastSelectedLevel) {
-						lastSelectedLevel.GetComponent<UISprite> ().color = (Color)lastSelectedLevel.GetComponent<Level> ().normal;
+						lastSelectedLevel.GetComponent<UISprite> ().color = lastSelectedLevel.GetComponent<Level> ().normal;
 						lastSelectedLevel.GetComponent<Level> ().selectedLevel = false;
 				}
 		}
