@@ -72,9 +72,8 @@ public class UILevelSelection : MonoBehaviour
 						level.raceType.spriteName = "CircuitIcon";
 				}
 
-				string name = "Race" + (levelNO + 1).ToString ();
-				level.respectLabel.text = levelProgressionData.GetRespectEarned (name).ToString ();
-				level.cashLabel.text = levelProgressionData.GetCashEarned (name).ToString ();
+				level.respectLabel.text = levelProgressionData.GetRespectEarned (key).ToString ();
+				level.cashLabel.text = levelProgressionData.GetCashEarned (key).ToString ();
 			
 				// A locked race shows the lock icon in place of the race type icon.
 				if (levelProgressionData.IsRaceLocked (key)) {
