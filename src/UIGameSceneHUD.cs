@@ -809,7 +809,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 		
 		if(GameManager.instance && GameManager.instance.m_eInGameState == EInGameState.RaceGoingOn)
 		{
-			#region ACQUIRE LGTM
+			#region ADD Flurry Data and LogSDK
 			Dictionary<string,string> eventParams = new Dictionary<string, string>();
 			eventParams.Add("Selected Car",PreferenceManager.SelectedCar);
 			
