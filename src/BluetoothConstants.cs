@@ -7,7 +7,7 @@ public class BluetoothConstants
 	public static char SEPERATOR_UNDERSCORE = '_';
 	public static char SEPERATOR_COLON = ':';
 	public static char SEPERATOR_COMMA = ',';
-	public static char SEPERATOR_BACKSLASH = '/';
+	public static char SEPERATOR_SLASH = '/';
 	public static char SEPERATOR_HIPHEN = '-';
 
 	/// <summary>
