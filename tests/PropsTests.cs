@@ -252,7 +252,7 @@ public class PropsTests : World
 	{
 		var track = new GameObject("Track");
 		PhysicMaterial[] m = { new PhysicMaterial("Road"), new PhysicMaterial("Grass"), new PhysicMaterial("Sand") };
-		track.AddComponent<test>().materials = m;
+		track.AddComponent<ApplyPhysicMaterials>().materials = m;
 		var c = new MeshCollider[4];
 		string[] names = { "Road 1", "RoadTile Grass", "Wall Sand", "Tree" };
 		for (int i = 0; i < 4; i++)

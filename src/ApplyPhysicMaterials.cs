@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [ExecuteInEditMode]
-public class test : MonoBehaviour {
+public class ApplyPhysicMaterials : MonoBehaviour {
 	
 	/// <summary>
 	/// Must hold at least three entries.
