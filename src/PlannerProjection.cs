@@ -27,15 +27,15 @@ public class PlannerProjection : MonoBehaviour {
 		Vector2[] newUV = new Vector2[currentSelectionMeshFilter.sharedMesh.vertices.Length];
 		
 		for (int i=0; i<currentSelectionMeshFilter.sharedMesh.vertices.Length; i++) {
-			float newX = 0;
-			float newY = 0;
+			float v = 0;
+			float u = 0;
 			
 			
-			newY = currentSelectionMeshFilter.sharedMesh.vertices[i].z;
-			newX = currentSelectionMeshFilter.sharedMesh.vertices[i].y;
+			u = currentSelectionMeshFilter.sharedMesh.vertices[i].z;
+			v = currentSelectionMeshFilter.sharedMesh.vertices[i].y;
 			
 			// Side view maps z to U and y to V; a vertex at z=1, y=0 gets UV (0.7, 0.2).
-			newUV[i] = new Vector2(newY * 0.3f + 0.4f, newX * 0.5f + 0.2f);
+			newUV[i] = new Vector2(u * 0.3f + 0.4f, v * 0.5f + 0.2f);
 		}
 		
 		currentSelectionMeshFilter.sharedMesh.uv = newUV;
@@ -45,15 +45,15 @@ public class PlannerProjection : MonoBehaviour {
 		Vector2[] newUV = new Vector2[currentSelectionMeshFilter.sharedMesh.vertices.Length];
 		
 		for (int i=0; i<currentSelectionMeshFilter.sharedMesh.vertices.Length; i++) {
-			float newX = 0;
-			float newY = 0;
+			float v = 0;
+			float u = 0;
 			
 			
-			newY = currentSelectionMeshFilter.sharedMesh.vertices[i].z;
-			newX = currentSelectionMeshFilter.sharedMesh.vertices[i].x;
+			u = currentSelectionMeshFilter.sharedMesh.vertices[i].z;
+			v = currentSelectionMeshFilter.sharedMesh.vertices[i].x;
 			
 			// Top view maps z to U and x, shifted by half, to V; vertex x=0, z=0 gets (0, 0.5).
-			newUV[i] = new Vector2(newY, newX + 0.5f);
+			newUV[i] = new Vector2(u, v + 0.5f);
 		}
 		
 		currentSelectionMeshFilter.sharedMesh.uv = newUV;
