@@ -300,30 +300,30 @@ public class PhotonManager : Photon.MonoBehaviour
 	
 	
 	//Called when my peer or Others peers leave the room you entered.
-	void OnPhotonPlayerDisconnected(PhotonPlayer newPlayer)
+	void OnPhotonPlayerDisconnected(PhotonPlayer disconnectedPlayer)
 	{
 		
 		if(PhotonNetwork.isMasterClient)
 		{
-			if(RaceReadyStatusDict.ContainsKey(newPlayer))
+			if(RaceReadyStatusDict.ContainsKey(disconnectedPlayer))
 			{
-				RaceReadyStatusDict.Remove(newPlayer);
+				RaceReadyStatusDict.Remove(disconnectedPlayer);
 			}
 		}
 
-        if (ReadyToRaceOnlineDict.ContainsKey(newPlayer.ID))
+        if (ReadyToRaceOnlineDict.ContainsKey(disconnectedPlayer.ID))
         {
-            ReadyToRaceOnlineDict.Remove(newPlayer.ID);
+            ReadyToRaceOnlineDict.Remove(disconnectedPlayer.ID);
         }
 		
-		Debug.Log("OnPhotonPlayerDisconnected :" + newPlayer.name);
+		Debug.Log("OnPhotonPlayerDisconnected :" + disconnectedPlayer.name);
 		if (GlobalManager.instance.m_eGameState == EGameState.Garage)
 		{
 			Invoke("updatePeerList", 0.1f);
 		}
-		else if(GlobalManager.instance.m_eGameState == EGameState.InGame && PlayerIdDict.ContainsKey(newPlayer))
+		else if(GlobalManager.instance.m_eGameState == EGameState.InGame && PlayerIdDict.ContainsKey(disconnectedPlayer))
         {
-			string racerId=PlayerIdDict[newPlayer];
+			string racerId=PlayerIdDict[disconnectedPlayer];
 			if(_UIGameSceneHUD)
 			{
 				List<Racer_Detail> registeredRacers=_UIGameSceneHUD.raceManager.ListRacers;
@@ -336,8 +336,8 @@ public class PhotonManager : Photon.MonoBehaviour
 							if(!registeredRacers[i].RacerFinished)
 							{
 								registeredRacers[i].RacerDestroyed=true;
-								PlayerIdDict.Remove(newPlayer);
-                                ShowOpponentDisconnectedMSG(newPlayer.name);
+								PlayerIdDict.Remove(disconnectedPlayer);
+                                ShowOpponentDisconnectedMSG(disconnectedPlayer.name);
 							}
 							break;
 						}
